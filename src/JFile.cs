@@ -9,7 +9,7 @@ using System.Windows.Forms;
 
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Core;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using Shell32;
 
 namespace Teltatro
@@ -773,4 +773,6 @@ namespace Teltatro
         return Result;
     }
     }
+
+    public enum FileType { Unknown, Video, Sound, ScreenSaver, Executable, Image, Text, Directory }
 }

@@ -408,4 +408,6 @@ namespace Teltatro
 			this.ResumeLayout(false);
 		}
 	}
+
+	public enum LabelPosition { Up, Down, Left, Right }
 }

@@ -47,4 +47,6 @@ namespace Teltatro
             return "";
         }
     }
+
+    public enum StdFilter { None, AllFiles }
 }

@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using Teltatro;
+using Xunit;
+
+// JSearchPaths keeps its folders in one static table, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Teltatro.Tests
+{
+    /// <summary>
+    /// A fresh folder for each test, named relative to the current folder: the library strips a
+    /// leading separator from the names it is given, so a rooted path under Mono would lose its
+    /// root. The search paths are cleared after each test.
+    /// </summary>
+    public class TempFolder : IDisposable
+    {
+        public readonly string Dir = "t" + Path.GetRandomFileName();
+
+        public TempFolder()
+        {
+            Directory.CreateDirectory(Dir);
+        }
+
+        public string Write(string Name, string Text)
+        {
+            string FileName = Path.Combine(Dir, Name);
+            Directory.CreateDirectory(Path.GetDirectoryName(FileName));
+            File.WriteAllText(FileName, Text);
+            return FileName;
+        }
+
+        public void Dispose()
+        {
+            JSearchPaths.Directories.Clear();
+            Directory.Delete(Dir, true);
+        }
+    }
+}
