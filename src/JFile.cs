@@ -103,7 +103,7 @@ namespace Teltatro
         {
           if (FileName == null)
             return false;
-          FileInfo FI = new FileInfo(JFileDirName + "\\" + FileName);
+          FileInfo FI = new FileInfo(JFileDirName + Path.DirectorySeparatorChar + FileName);
           return FI.Exists;
         }
 
@@ -334,17 +334,17 @@ namespace Teltatro
             
             while ((ze = zi.GetNextEntry()) != null)
             {
-                if (!IsWithinFolder(OutputDir + "\\", OutputDir + "\\" + ze.Name))
+                if (!IsWithinFolder(OutputDir + Path.DirectorySeparatorChar, OutputDir + Path.DirectorySeparatorChar + ze.Name))
                     throw new IOException("Zip entry " + ze.Name + " lies outside of " + OutputDir);
-                dir = System.IO.Path.GetDirectoryName(ze.Name) + "\\";
+                dir = System.IO.Path.GetDirectoryName(ze.Name) + Path.DirectorySeparatorChar;
                 fileName = System.IO.Path.GetFileName(ze.Name);
-                if (!System.IO.Directory.Exists(OutputDir + "\\" + dir))
-                    Directory.CreateDirectory(OutputDir + "\\" + dir);
-                if (dir == "\\")
+                if (!System.IO.Directory.Exists(OutputDir + Path.DirectorySeparatorChar + dir))
+                    Directory.CreateDirectory(OutputDir + Path.DirectorySeparatorChar + dir);
+                if (dir == Path.DirectorySeparatorChar.ToString())
                     dir = "";
              
                 
-                outName = OutputDir + "\\" + dir + fileName;
+                outName = OutputDir + Path.DirectorySeparatorChar + dir + fileName;
                 output = new FileStream(outName, FileMode.Create);
   
                 do
@@ -374,13 +374,13 @@ namespace Teltatro
             ZipEntry entry;
             while ((entry = Zipstream.GetNextEntry()) != null)
             {
-              if (!IsWithinFolder(basepath + @"\", basepath + @"\" + entry.Name))
+              if (!IsWithinFolder(basepath + Path.DirectorySeparatorChar, basepath + Path.DirectorySeparatorChar + entry.Name))
                 throw new IOException("Zip entry " + entry.Name + " lies outside of " + basepath);
               if (entry.IsFile)
               {
                 if (entry.Name != "")
                 {
-                  string entryfilepath = basepath + @"\" + entry.Name;
+                  string entryfilepath = basepath + Path.DirectorySeparatorChar + entry.Name;
                   if (!File.Exists(entryfilepath))
                   {
                     using (FileStream FS = File.Create(entryfilepath))
@@ -406,7 +406,7 @@ namespace Teltatro
               }
               else if (entry.IsDirectory)
               {
-                string pathtocreate = basepath + @"\" + entry.Name;
+                string pathtocreate = basepath + Path.DirectorySeparatorChar + entry.Name;
                 if (!Directory.Exists(pathtocreate))
                   Directory.CreateDirectory(pathtocreate);
               }
@@ -768,6 +768,8 @@ namespace Teltatro
         string[] Sa = FileName.Split(Ch);
         for (int c = 0; c < Sa.Length - 1; c++)
         {
+            if (c > 0)
+                Result += ".";
             Result += Sa[c];
         }
         return Result;

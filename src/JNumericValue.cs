@@ -30,7 +30,8 @@ namespace Teltatro
 			set
 			{
 				m_Value = value;
-				double val = value;
+				// Decimal keeps each place exact, where a double remainder would drop a digit.
+				decimal val = (decimal)value;
 				// Splits the value over the digit labels in list order. This needs the labels to
 				// run from the largest place to the smallest, as Create adds them. With Digits=4,
 				// Decimals=2 and 123.45, the labels get 0,1,2,3,4 then the remainder for 0.01.
@@ -45,7 +46,7 @@ namespace Teltatro
 						// have none and are skipped.
 						if (l.Tag is double)
 						{
-							double v = (double)l.Tag;
+							decimal v = (decimal)(double)l.Tag;
 							int n = (int)(val / v);
 							l.Text = n.ToString();
 							val -= (n * v);
@@ -61,8 +62,7 @@ namespace Teltatro
 			get { return _Digits;} 
 			set {
 				_Digits = value;
-				// Every rebuild resets all digit labels to "0", but m_Value keeps its old number
-				// until the next click or Value set.
+				// Every rebuild shows m_Value again in the new digit labels.
 				Create();
 			}  
 		}
@@ -296,6 +296,7 @@ namespace Teltatro
                 Frame.Location = new Point(0, 0);
                 Area.Location = new Point(0, 0);
             }
+			Value = m_Value;
 		}
 
 		private void BUp_Click(object sender, System.EventArgs e)
@@ -320,7 +321,7 @@ namespace Teltatro
 
 		private double CalcValue()
 		{
-			double val = 0;
+			decimal val = 0;
 			foreach(Control c in ControlsList)
 			{
 				if (c is Label)
@@ -328,14 +329,14 @@ namespace Teltatro
 					Label l = (Label)c;
 					if (l.Tag is double)
 					{
-						double v = (double)l.Tag;
+						decimal v = (decimal)(double)l.Tag;
 						string s = l.Text;
 						int n = int.Parse(s);
 						val += (v * n);
 					}
 				}
 			}
-			m_Value = val;
+			m_Value = (double)val;
 			// Setting Value directly raises no ValueChanged. Only the buttons do.
 			return m_Value;
 		}

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Windows.Forms;
 
 namespace Teltatro
@@ -44,7 +45,12 @@ namespace Teltatro
 
         public static string GetFilterString(FileFilter[] Filters, StdFilter StdFilter)
         { 
-            return "";
+            List<string> Parts = new List<string>();
+            foreach (FileFilter Filter in Filters)
+                Parts.Add(Filter.ToString());
+            if (StdFilter == StdFilter.AllFiles)
+                Parts.Add(new FileFilter("All files", "*").ToString());
+            return string.Join("|", Parts);
         }
     }
 

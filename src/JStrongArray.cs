@@ -32,8 +32,7 @@ namespace Teltatro
 			}
 			else
 			{
-				// Keys are stored boxed as long, so lookups must use long; the int indexer and
-				// Clear's cast depend on how the key was boxed.
+				// Keys are stored boxed as long, so lookups must use long, as the int indexer does.
 				long AddPos=(long)m_FreeIdx[m_FreeIdx.Count-1];
 				m_FreeIdx.RemoveAt(m_FreeIdx.Count-1);//Removemos DSpois de ler
 				
@@ -131,10 +130,8 @@ namespace Teltatro
 
 		public object this[int idx]
 		{
-			// An int key boxes as int and does not match long keys stored by Add, so this reaches
-			// only entries set through this indexer.
-			get{return m_Objects[idx];}
-			set{m_Objects[idx]=value;}
+			get{return m_Objects[(long)idx];}
+			set{m_Objects[(long)idx]=value;}
 		}
 
 		public object this[string ObID]

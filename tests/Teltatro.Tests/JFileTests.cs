@@ -27,6 +27,39 @@ namespace Teltatro.Tests
         }
 
         [Fact]
+        public void DecompressFileAndUnZipFileWriteTheEntries()
+        {
+            string A = Write("a.txt", "alpha");
+            string Zip = Path.Combine(Dir, "a.zip");
+            JFile.WriteFiles2ZipFile(Zip, new List<JFile> { new JFile(A) }, 0);
+
+            JFile.DecompressFile(Zip, Path.Combine(Dir, "out"));
+            Assert.Equal("alpha", File.ReadAllText(Path.Combine(Dir, "out", "a.txt")));
+
+            File.Delete(A);
+            Assert.True(JFile.UnZipFile(Zip));
+            Assert.Equal("alpha", File.ReadAllText(A));
+        }
+
+        [Fact]
+        public void FileIsFoundAsGivenOrUnderTheSearchPaths()
+        {
+            string Notes = Write(Path.Combine("sub", "my.notes.txt"), "n");
+            JFile Given = new JFile(Notes);
+            Assert.Equal(Path.GetFullPath(Notes), Given.FullPath);
+            Assert.Equal(Path.GetFullPath(Path.Combine(Dir, "sub")), Given.HomeDirectory);
+            Assert.Equal("my.notes", Given.ShortName);
+            Assert.Equal(".txt", Given.Extension);
+            Assert.Equal("my.notes.txt", Given.ShortNameWithExt);
+
+            Assert.True(JSearchPaths.AddSearchDir("Sub", Path.Combine(Dir, "sub")));
+            Assert.Equal(Given.FullPath, new JFile("my.notes.txt").FullPath);
+            Assert.Equal(Given.FullPath, new JFile(Path.Combine(Dir, "sub"), "my.notes.txt").FullPath);
+            Assert.True(JFile.FileExists("my.notes.txt"));
+            Assert.Equal(Notes, JFile.FindFullFileName("my.notes.txt"));
+        }
+
+        [Fact]
         public void ShortcutTargetIsReadFromTheLinkFile()
         {
             string Target = Write("target.txt", "x");
