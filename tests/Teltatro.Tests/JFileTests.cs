@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Text;
+using ICSharpCode.SharpZipLib.Zip;
 using Teltatro;
 using Xunit;
 
@@ -24,6 +25,28 @@ namespace Teltatro.Tests
 
             Assert.Equal("alpha", File.ReadAllText(Path.Combine(Out, "a.txt")));
             Assert.Equal("beta", File.ReadAllText(Path.Combine(Out, "b.txt")));
+        }
+
+        [Fact]
+        public void PasswordZipIsExtractedWithItsPassword()
+        {
+            string Zip = MakeZip("secret.txt", "pw");
+            string Out = Path.Combine(Dir, "out");
+            JFile.ExtractZipFile(Zip, "pw", Out);
+            Assert.Equal("content", File.ReadAllText(Path.Combine(Out, "secret.txt")));
+        }
+
+        [Fact]
+        public void ZipRefusesBadCompressionAndEntriesOutsideTheFolder()
+        {
+            List<JFile> Files = new List<JFile> { new JFile(Write("a.txt", "a")) };
+            Assert.Throws<ArgumentException>(() => JFile.WriteFiles2ZipFile(Path.Combine(Dir, "x.zip"), Files, 10));
+
+            string Zip = MakeZip("../evil.txt", null);
+            string Out = Path.Combine(Dir, "out");
+            Assert.Throws<IOException>(() => JFile.DecompressFile(Zip, Out));
+            Assert.Throws<IOException>(() => JFile.ExtractZipFile(Zip, null, Out));
+            Assert.False(File.Exists(Path.Combine(Dir, "evil.txt")));
         }
 
         [Fact]
@@ -85,6 +108,104 @@ namespace Teltatro.Tests
             Assert.Equal(new List<string> { Png }, JFile.GetImageNamesFromDirectory(Dir));
             List<Image> Images = JFile.GetImagesFromDirectory(Dir);
             Assert.Equal(3, Assert.Single(Images).Width);
+
+            Image Missing = new Bitmap(1, 1);
+            string Log = CaptureLog(() => Missing = JFile.GetImageFromFile(Path.Combine(Dir, "none.png")));
+            Assert.Null(Missing);
+            Assert.Contains("none.png can not be created or found", Log);
+        }
+
+        [Fact]
+        public void MissingFileThrowsOrGivesFalse()
+        {
+            Assert.Throws<Exception>(() => new JFile(Path.Combine(Dir, "none.txt")));
+            Assert.Throws<Exception>(() => new JFile(Dir, "none.txt"));
+            Assert.False(JFile.FileExists("none.txt"));
+            Assert.False(JFile.FileExists(null));
+            Assert.Equal("", JFile.FindFullFileName("none.txt"));
+        }
+
+        [Fact]
+        public void TextFilesAreWrittenAppendedAndRead()
+        {
+            string F = Path.Combine(Dir, "t.txt");
+            JFile.WriteToTextFile(F, "one\n");
+            JFile.AppendToTextFile(F, "two");
+            Assert.Equal("one\ntwo", JFile.ReadTextFile(F));
+            Assert.Equal(new List<string> { "one", "two" }, JFile.ReadTextFile2(F));
+        }
+
+        [Fact]
+        public void ObjectIsSavedAndLoaded()
+        {
+            JStrongArray A = new JStrongArray();
+            A.Add("first");
+            A.Add("name", 5);
+            string F = Path.Combine(Dir, "a.bin");
+            JFile.SaveObjectToFile(F, A);
+
+            JStrongArray B = (JStrongArray)JFile.LoadObjectFromFile(F);
+            Assert.Equal("first", B[1]);
+            Assert.Equal(5, B["name"]);
+        }
+
+        [Fact]
+        public void FilesAndFoldersAreListed()
+        {
+            Write("a.zzq", "a");
+            Write(Path.Combine("sub", "b.zzq"), "b");
+            Write(Path.Combine("sub", "deeper", "c.zzq"), "c");
+            Write("d.txt", "d");
+            string Sub = Path.Combine(Dir, "sub");
+
+            Assert.Equal("a", Assert.Single(JFile.GetFiles(Dir, "*.zzq")).ShortName);
+            JSearchPaths.AddSearchDir("Root", Dir);
+            JSearchPaths.AddSearchDir("Sub", Sub);
+            List<string> Names = JFile.GetFilesOfAllDirs("*.zzq").ConvertAll(F => F.ShortName);
+            Names.Sort();
+            Assert.Equal(new List<string> { "a", "b" }, Names);
+
+            Assert.Equal(new[] { Sub }, JFile.GetSubDirs(Dir, "*"));
+            Assert.Equal(new[] { Sub, Path.Combine(Sub, "deeper") }, JFile.GetSubDirs(Dir, "*", true));
+        }
+
+        [Fact]
+        public void FilesAreComparedAndRenamed()
+        {
+            string A = Write("a.txt", "same");
+            string B = Write("b.txt", "same");
+            string C = Write("c.txt", "sane");
+            string D = Write("d.txt", "same and more");
+            Assert.True(JFile.CompareFiles(A, B));
+            Assert.False(JFile.CompareFiles(A, C));
+            Assert.False(JFile.CompareFiles(A, D));
+
+            string E = Path.Combine(Dir, "e.txt");
+            JFile.RenameFile(C, E);
+            Assert.False(File.Exists(C));
+            Assert.Equal("sane", File.ReadAllText(E));
+        }
+
+        [Fact]
+        public void PathHelpersSplitNamesAndEndings()
+        {
+            Assert.Equal("c.txt", JFile.RemoveRootFromFilename(@"a\b/c.txt"));
+            Assert.Equal("a" + Path.DirectorySeparatorChar + "b", JFile.GetRootFromFilename(@"a\b/c.txt"));
+            Assert.Equal("txt", JFile.GetFileEnding("My.Notes.TXT"));
+            Assert.Equal("My.Notes", JFile.RemoveFileEnding("My.Notes.TXT"));
+        }
+
+        private string MakeZip(string EntryName, string Password)
+        {
+            string Zip = Path.Combine(Dir, "made.zip");
+            using (ZipOutputStream Zo = new ZipOutputStream(File.Create(Zip)))
+            {
+                Zo.Password = Password;
+                Zo.PutNextEntry(new ZipEntry(EntryName));
+                byte[] Content = Encoding.ASCII.GetBytes("content");
+                Zo.Write(Content, 0, Content.Length);
+            }
+            return Zip;
         }
 
         // A Shell Link file: header with HasLinkTargetIDList and HasLinkInfo, a small ID list,

@@ -79,6 +79,22 @@ namespace Teltatro.Tests
         }
 
         [Fact]
+        public void LayoutFollowsDigitsAndCaption()
+        {
+            JNumericValue N = Make();
+            Assert.Equal(new System.Drawing.Size(4 * 9 + 2 + 2 * 9, 26), N.Size);
+
+            N.Text = "Speed";
+            N.LabelPos = LabelPosition.Left;
+            Assert.Equal(26, N.Height);
+            Assert.True(N.Width > 56);
+
+            N.LabelPos = LabelPosition.Down;
+            Assert.Equal(56, N.Width);
+            Assert.True(N.Height > 26);
+        }
+
+        [Fact]
         public void ButtonIconsAreShownWhenAsked()
         {
             JNumericValue N = Make();

@@ -30,6 +30,25 @@ namespace Teltatro.Tests
             return FileName;
         }
 
+        /// <summary>
+        /// What the action writes to the console, where J.LOG writes.
+        /// </summary>
+        public static string CaptureLog(Action Action)
+        {
+            StringWriter Log = new StringWriter();
+            TextWriter Old = Console.Out;
+            Console.SetOut(Log);
+            try
+            {
+                Action();
+            }
+            finally
+            {
+                Console.SetOut(Old);
+            }
+            return Log.ToString();
+        }
+
         public void Dispose()
         {
             JSearchPaths.Directories.Clear();
