@@ -22,7 +22,9 @@ namespace Teltatro
 
     public void NavigateToParent ()
     {
-      FullDirectoryPath = Directory.GetParent (FullDirectoryPath).ToString ();
+      DirectoryInfo Parent = Directory.GetParent (FullDirectoryPath);
+      if (Parent != null)
+        FullDirectoryPath = Parent.ToString ();
     }
 
     public void NavigateToSubdir (string SubDir)
@@ -69,6 +71,9 @@ namespace Teltatro
       while (Go)
       {
         Go = false;
+        // A folder that exists as given, such as an absolute or network path, keeps its leading separators.
+        if (S.Length == 0 || DirectoryExists (S))
+          break;
         char C = S[0];
         if (C == '/')
         {
@@ -94,6 +99,8 @@ namespace Teltatro
       while (Go)
       {
         Go = false;
+        if (S.Length == 0)
+          break;
         char C = S[S.Length - 1];
         if (C == '/')
         {

@@ -609,6 +609,9 @@ namespace Teltatro
          while (Go)
          {
            Go = false;
+           // A file that exists as given, such as an absolute or network path, keeps its leading separators.
+           if (S.Length == 0 || File.Exists(S))
+             break;
            char C = S[0];
            if (C == '/')
            {
@@ -634,6 +637,8 @@ namespace Teltatro
          while (Go)
          {
            Go = false;
+           if (S.Length == 0)
+             break;
            char C = S[S.Length - 1];
            if (C == '/')
            {

@@ -16,7 +16,7 @@ namespace Teltatro
 		public static bool AddSearchDir(string Name,string DirToFind)
 		{	
 			// Leading and trailing separators are stripped first so the name can be appended after
-			// a separator without doubling it.
+			// a separator without doubling it; a folder that exists as given keeps its leading ones.
 			DirToFind=RemoveDirSepChar(DirToFind);
 
 			// An existing folder is registered as given; only otherwise is it tried under each
@@ -95,7 +95,7 @@ namespace Teltatro
 			do
 			{
 				Rept=false;
-				if(S.Length==0){break;}
+				if(S.Length==0 || JDirectory.DirectoryExists(S)){break;}
 				char firstChar=S[0];
 
 				if(firstChar=='/')

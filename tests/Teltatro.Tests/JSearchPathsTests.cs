@@ -63,6 +63,7 @@ namespace Teltatro.Tests
             JSearchPaths.AddSearchDir("Root", Dir);
             Assert.Equal(Path.Combine(Dir, "a"), new JDirectory("a").FullDirectoryPath);
             Assert.Throws<Exception>(() => new JDirectory("missing"));
+            Assert.Equal(Path.GetFullPath(Dir), new JDirectory(Path.GetFullPath(Dir)).FullDirectoryPath);
         }
     }
 }

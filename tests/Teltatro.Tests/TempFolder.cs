@@ -9,9 +9,8 @@ using Xunit;
 namespace Teltatro.Tests
 {
     /// <summary>
-    /// A fresh folder for each test, named relative to the current folder: the library strips a
-    /// leading separator from the names it is given, so a rooted path under Mono would lose its
-    /// root. The search paths are cleared after each test.
+    /// A fresh folder for each test, named relative to the current folder. The search paths are
+    /// cleared after each test.
     /// </summary>
     public class TempFolder : IDisposable
     {
