@@ -342,6 +342,8 @@ namespace Teltatro
                     Directory.CreateDirectory(OutputDir + Path.DirectorySeparatorChar + dir);
                 if (dir == Path.DirectorySeparatorChar.ToString())
                     dir = "";
+                if (fileName == "")
+                    continue;
              
                 
                 outName = OutputDir + Path.DirectorySeparatorChar + dir + fileName;
@@ -368,7 +370,7 @@ namespace Teltatro
       {
         if (File.Exists(InputPathOfZipFile))
         {
-          string basepath = Path.GetDirectoryName(InputPathOfZipFile);
+          string basepath = Path.GetDirectoryName(Path.GetFullPath(InputPathOfZipFile));
           using (ZipInputStream Zipstream = new ZipInputStream(File.OpenRead(InputPathOfZipFile)))
           {
             ZipEntry entry;
@@ -383,6 +385,7 @@ namespace Teltatro
                   string entryfilepath = basepath + Path.DirectorySeparatorChar + entry.Name;
                   if (!File.Exists(entryfilepath))
                   {
+                    Directory.CreateDirectory(Path.GetDirectoryName(entryfilepath));
                     using (FileStream FS = File.Create(entryfilepath))
                     {
                       int size = 2048;
@@ -566,8 +569,8 @@ namespace Teltatro
            FileStream fs2;
 
            // Open the two files.
-           fs1 = new FileStream(file1, FileMode.Open);
-           fs2 = new FileStream(file2, FileMode.Open);
+           fs1 = new FileStream(file1, FileMode.Open, FileAccess.Read);
+           fs2 = new FileStream(file2, FileMode.Open, FileAccess.Read);
 
            // Check the file sizes. If they are not the same, the files
            // are not the same.
@@ -771,6 +774,8 @@ namespace Teltatro
         string Result = "";
         char[] Ch = { '.' };
         string[] Sa = FileName.Split(Ch);
+        if (Sa.Length == 1)
+            return FileName;
         for (int c = 0; c < Sa.Length - 1; c++)
         {
             if (c > 0)

@@ -30,7 +30,7 @@ namespace Teltatro.Tests
         [Fact]
         public void PasswordZipIsExtractedWithItsPassword()
         {
-            string Zip = MakeZip("secret.txt", "pw");
+            string Zip = MakeZip("pw", "secret.txt");
             string Out = Path.Combine(Dir, "out");
             JFile.ExtractZipFile(Zip, "pw", Out);
             Assert.Equal("content", File.ReadAllText(Path.Combine(Out, "secret.txt")));
@@ -42,7 +42,7 @@ namespace Teltatro.Tests
             List<JFile> Files = new List<JFile> { new JFile(Write("a.txt", "a")) };
             Assert.Throws<ArgumentException>(() => JFile.WriteFiles2ZipFile(Path.Combine(Dir, "x.zip"), Files, 10));
 
-            string Zip = MakeZip("../evil.txt", null);
+            string Zip = MakeZip(null, "../evil.txt");
             string Out = Path.Combine(Dir, "out");
             Assert.Throws<IOException>(() => JFile.DecompressFile(Zip, Out));
             Assert.Throws<IOException>(() => JFile.ExtractZipFile(Zip, null, Out));
@@ -62,6 +62,28 @@ namespace Teltatro.Tests
             File.Delete(A);
             Assert.True(JFile.UnZipFile(Zip));
             Assert.Equal("alpha", File.ReadAllText(A));
+        }
+
+        [Fact]
+        public void FolderEntriesAndBareArchiveNamesAreExtractedInPlace()
+        {
+            string Zip = MakeZip(null, "d/", "d/a.txt");
+            JFile.DecompressFile(Zip, Path.Combine(Dir, "out"));
+            Assert.Equal("content", File.ReadAllText(Path.Combine(Dir, "out", "d", "a.txt")));
+
+            // A bare archive name in the current folder unzips beside it.
+            string Bare = Write(Dir + ".txt", "bare");
+            JFile.WriteFiles2ZipFile(Dir + ".zip", new List<JFile> { new JFile(Bare) }, 0);
+            try
+            {
+                Assert.True(JFile.UnZipFile(Dir + ".zip"));
+                Assert.Equal("bare", File.ReadAllText(Dir + ".txt"));
+            }
+            finally
+            {
+                File.Delete(Dir + ".zip");
+                File.Delete(Dir + ".txt");
+            }
         }
 
         [Fact]
@@ -179,6 +201,7 @@ namespace Teltatro.Tests
             Assert.True(JFile.CompareFiles(A, B));
             Assert.False(JFile.CompareFiles(A, C));
             Assert.False(JFile.CompareFiles(A, D));
+            Assert.True(JFile.CompareFiles(A, "." + Path.DirectorySeparatorChar + A));
 
             string E = Path.Combine(Dir, "e.txt");
             JFile.RenameFile(C, E);
@@ -193,17 +216,22 @@ namespace Teltatro.Tests
             Assert.Equal("a" + Path.DirectorySeparatorChar + "b", JFile.GetRootFromFilename(@"a\b/c.txt"));
             Assert.Equal("txt", JFile.GetFileEnding("My.Notes.TXT"));
             Assert.Equal("My.Notes", JFile.RemoveFileEnding("My.Notes.TXT"));
+            Assert.Equal("README", JFile.RemoveFileEnding("README"));
         }
 
-        private string MakeZip(string EntryName, string Password)
+        // Each entry holds "content", except folder entries, whose names end in a slash.
+        private string MakeZip(string Password, params string[] EntryNames)
         {
             string Zip = Path.Combine(Dir, "made.zip");
             using (ZipOutputStream Zo = new ZipOutputStream(File.Create(Zip)))
             {
                 Zo.Password = Password;
-                Zo.PutNextEntry(new ZipEntry(EntryName));
-                byte[] Content = Encoding.ASCII.GetBytes("content");
-                Zo.Write(Content, 0, Content.Length);
+                foreach (string EntryName in EntryNames)
+                {
+                    Zo.PutNextEntry(new ZipEntry(EntryName));
+                    byte[] Content = Encoding.ASCII.GetBytes(EntryName.EndsWith("/") ? "" : "content");
+                    Zo.Write(Content, 0, Content.Length);
+                }
             }
             return Zip;
         }
