@@ -286,7 +286,7 @@ namespace Teltatro
                 Label.Show();
                 // A caption wider than the digits widens the control so the caption is not cut
                 // off.
-                if (Label.Width > x) this.Size = new Size(Label.Width, this.Size.Height);
+                if (Label.Width > this.Width) this.Size = new Size(Label.Width, this.Size.Height);
             }
             else
             {

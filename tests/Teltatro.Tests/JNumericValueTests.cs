@@ -92,6 +92,13 @@ namespace Teltatro.Tests
             N.LabelPos = LabelPosition.Down;
             Assert.Equal(56, N.Width);
             Assert.True(N.Height > 26);
+
+            // A caption wider than the digits sits beside them, not over them.
+            N.Text = "A caption wider than the digits";
+            N.LabelPos = LabelPosition.Right;
+            Label Caption = Find<Label>(N).Find(L => L.Text == N.Text);
+            Assert.True(Caption.Width > 56);
+            Assert.Equal(56 + Caption.Width, N.Width);
         }
 
         [Fact]
