@@ -39,8 +39,9 @@ namespace Teltatro
 		{
 			if (string.IsNullOrEmpty(text) || text.Length == 1)
 			{return text;}  
-			// Recursion depth equals the text length, so very long strings can overflow the stack.
-			return ReverseString(text.Substring(1)) + text.Substring(0, 1);  
+			char[] Chars = text.ToCharArray();
+			Array.Reverse(Chars);
+			return new string(Chars);
 		}
 
 		
@@ -58,8 +59,9 @@ namespace Teltatro
 			TargetTmpLabel.Parent=TmpForm;
 			TargetTmpLabel.Location=new Point(10,10);
 			
-		
-			return TargetTmpLabel.Size;
+			Size Measured = TargetTmpLabel.Size;
+			TmpForm.Dispose();
+			return Measured;
 		}
 	}
 }

@@ -13,6 +13,7 @@ namespace Teltatro.Tests
             Assert.Equal("abcd", JString.RemoveNonPrintableCaractersAndNewlines("a\tb\r\nc\vd"));
             Assert.Equal("cba", JString.ReverseString("abc"));
             Assert.Equal("", JString.ReverseString(""));
+            Assert.Equal(new string('x', 500000) + "a", JString.ReverseString("a" + new string('x', 500000)));
 
             Font F = new Font(FontFamily.GenericSansSerif, 10);
             Size Short = JString.MeassureString("W", F);
