@@ -52,9 +52,8 @@ namespace Teltatro
 			{throw new Exception("try to Remove At Index<0 In TeltatroGLWindow.RemoveGeoObejet3D");}
 			
 			m_Objects.Remove(idx);
-			// The number is queued for reuse even if nothing was stored under it, so removing
-			// twice queues it twice.
-			m_FreeIdx.Add(idx);
+			// The number is queued for reuse even if nothing was stored under it, but only once.
+			if(!m_FreeIdx.Contains(idx)){m_FreeIdx.Add(idx);}
 		}
 
 		public void Remove(string ObID)  {
