@@ -6,7 +6,7 @@ using Teltatro;
 namespace Teltatro
 {
 	/// <summary>
-	/// Summary description for JSReachPaths.
+	/// Summary description for JSearchPaths.
 	/// </summary>
 	public class JSearchPaths
 	{
@@ -69,8 +69,8 @@ namespace Teltatro
 			// A registered entry overrides the Home and StartupPath fallbacks below.
 			if(Directories.Contains(JFileDirName)){return (string)Directories[JFileDirName];}
 			
-			if( JFileDirName == "Home"){return System.Windows.Forms.Application.StartupPath.ToString();}
-			if( JFileDirName == "StartupPath"){return System.Windows.Forms.Application.StartupPath.ToString();}
+			if( JFileDirName == "Home"){return System.Windows.Forms.Application.StartupPath;}
+			if( JFileDirName == "StartupPath"){return System.Windows.Forms.Application.StartupPath;}
 			
 			// Any other unregistered name is an error rather than a null result.
 			throw new Exception(JFileDirName+" is not a registered Directory in JFile");
@@ -78,9 +78,9 @@ namespace Teltatro
 
 		public static void OutDirectorys()
 		{
-			ArrayList ALRoad=GetDirs();
+			ArrayList ALDirs=GetDirs();
 			J.LOG("JFile-Directorys: ");
-			foreach( String DirS in ALRoad )
+			foreach( String DirS in ALDirs )
 			{J.LOG(DirS);}
 			J.LOG("");
 		}
