@@ -364,7 +364,7 @@ namespace Teltatro
 
     public static bool UnZipFile(string InputPathOfZipFile)
     {
-      bool bBool = true;
+      bool bSuccess = true;
 
       try
       {
@@ -421,10 +421,10 @@ namespace Teltatro
       catch (Exception Ex)
       {
         MessageBox.Show(Ex.Message);
-        bBool = false;
+        bSuccess = false;
       }
 
-      return (bBool);
+      return (bSuccess);
     }
 
 
