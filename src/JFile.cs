@@ -539,7 +539,7 @@ namespace Teltatro
                else if (Ending == "png")          T = FileType.Image;
                else if (Ending == "tif")          T = FileType.Image;
                else if (Ending == "tiff")          T = FileType.Image;
-               else if (Ending == "exig")          T = FileType.Image;
+               else if (Ending == "exif")          T = FileType.Image;
                else
                {
                    DirectoryInfo D = new DirectoryInfo(FullFileName);
